@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps this object active only at quality values up to the threshold. Lower numbers mean richer
+/// settings here.
+/// </summary>
+public class HighQualityOnly : MonoBehaviour {
+
+    [SerializeField]
+    private int _qualityThreshold = 0;
+
+    private void Start()
+    {
+        // Subscribes before reading the current value so no change is missed. The handler is never
+        // removed.
+        QualityManager.sigQualityChanged += OnQualityChanged;
+        if (QualityManager.Instance != null)
+        {
+            OnQualityChanged(QualityManager.Instance.Quality);
+        }
+    }
+
+    private void OnQualityChanged(int quality)
+    {
+        gameObject.SetActive(quality <= _qualityThreshold);
+    }
+}
