@@ -11,13 +11,18 @@ public class HighQualityOnly : MonoBehaviour {
 
     private void Start()
     {
-        // Subscribes before reading the current value so no change is missed. The handler is never
-        // removed.
+        // Subscribes before reading the current value so no change is missed. OnDestroy removes the
+        // handler.
         QualityManager.sigQualityChanged += OnQualityChanged;
         if (QualityManager.Instance != null)
         {
             OnQualityChanged(QualityManager.Instance.Quality);
         }
+    }
+
+    private void OnDestroy()
+    {
+        QualityManager.sigQualityChanged -= OnQualityChanged;
     }
 
     private void OnQualityChanged(int quality)

@@ -181,7 +181,7 @@ public class VehicleRenderer : MonoBehaviour, IScriptReloadListener
 
             // The damage timer starts at damageDuration plus damageDelay. The lerp value sits
             // above 1 during the delay, holds fully damaged, then fades back to undamaged.
-            float damageLerp = 1.0f - (_damageTimer / damageDuration);
+            float damageLerp = _damageTimer / damageDuration;
             _tint = Color.Lerp(undamagedColor, damagedColor, damageLerp);
         }
 
@@ -243,9 +243,11 @@ public class VehicleRenderer : MonoBehaviour, IScriptReloadListener
         float desiredState = _brakeTrailsEnabled ? 1 : 0;
         _brakeTrailAlpha = Mathf.Lerp(_brakeTrailAlpha, desiredState, deltaTime * _brakeTrailChangeSpeed);
 
-        // Assumes a VehicleSetupInstance parent. Without one, _setupInstance is null here.
-        UpdateBrakeTrailRenderer(_setupInstance.leftBrakeLightTrail);
-        UpdateBrakeTrailRenderer(_setupInstance.rightBrakeLightTrail);
+        if (_setupInstance != null)
+        {
+            UpdateBrakeTrailRenderer(_setupInstance.leftBrakeLightTrail);
+            UpdateBrakeTrailRenderer(_setupInstance.rightBrakeLightTrail);
+        }
     }
 
     private void UpdateBrakeTrailRenderer(TrailRenderer trail)

@@ -47,19 +47,31 @@ public class VehicleTests
     }
 
     [Fact]
-    public void DamageTintsAfterTheDelayAndClearsWhenRepaired()
+    public void DamageFlashesTheTintThenFadesBackOrClearsWhenRepaired()
     {
         Host.Step(0.1f);
         VehiclePhysics physics = _car.root.GetComponent<VehiclePhysics>();
         physics.sigDamageChanged.Invoke(true);
         Host.Step(0.1f);
-        Assert.Equal(Color.white, Sent().GetColor("_Tint"));
-        Run(1.2f);
         Assert.Equal(Color.black, Sent().GetColor("_Tint"));
+        Host.Step(0.6f);
+        Assert.Equal(0.5f, Sent().GetColor("_Tint").r, 4);
+        Run(1.0f);
+        Assert.Equal(Color.white, Sent().GetColor("_Tint"));
 
+        physics.sigDamageChanged.Invoke(true);
+        Host.Step(0.1f);
         physics.sigDamageChanged.Invoke(false);
         Host.Step(0.1f);
         Assert.Equal(Color.white, Sent().GetColor("_Tint"));
+    }
+
+    [Fact]
+    public void ABodyWithoutTheVehicleRootStillSendsItsProperties()
+    {
+        _car.renderer.transform.parent = null;
+        Host.Step(0.1f);
+        Assert.Equal(1.0f, Sent().GetFloat("_Headlights"));
     }
 
     [Fact]
