@@ -216,7 +216,7 @@ public class DiscoRoad : MonoBehaviour
 
     private void AppendMeshForSquare(DiscoSquare square)
     {
-        _meshStuff.Append(square.Vertices, square.Uvs, (List<Color32>)null, square.Indices);
+        _meshStuff.Append(square.Vertices, square.Uvs, null, square.Indices);
         _meshColors.Add(square.Color);
         _meshColors.Add(square.Color);
         _meshColors.Add(square.Color);
