@@ -252,8 +252,7 @@ public class DiscoRoad : MonoBehaviour
             List<Vector3> vertices = discoSquare.Vertices;
             vertices.Clear();
 
-            TrackPosition position;
-            position = new TrackPosition();
+            TrackPosition position = new TrackPosition();
             position.distance = _length * y;
             position.offset = _width * x;
 

@@ -64,10 +64,8 @@ public class QualityManager : SingletonBehaviour<QualityManager>
         // The target set here is overwritten straight away by OnPrefsChanged below, which sets
         // vSync and frame rate from the saved preference.
         QualitySettings.vSyncCount = 0;
-        int frameRateTarget = 30;
-        Application.targetFrameRate = frameRateTarget;
-        bool developmentBuild = false;
-        Transient.SetBool("DEVELOPMENT_BUILD", developmentBuild);
+        Application.targetFrameRate = 30;
+        Transient.SetBool("DEVELOPMENT_BUILD", false);
 
         if (_uberPostProcess != null)
         {
@@ -164,8 +162,6 @@ public class QualityManager : SingletonBehaviour<QualityManager>
 
     private void InitQualityAttributes()
     {
-        int quality = 0;
-
         _processorCount = SystemInfo.processorCount;
         Transient.SetInt("SYS_PROCESSOR_COUNT", _processorCount);
 
@@ -184,11 +180,10 @@ public class QualityManager : SingletonBehaviour<QualityManager>
         Transient.SetInt("SYS_SCREEN_WIDTH", Screen.width);
         Transient.SetInt("SYS_SCREEN_HEIGHT", Screen.height);
 
-        quality = 2;
         // Setting _quality to -1 forces SetQuality to treat the value as a change and raise
         // sigQualityChanged.
         _quality = -1;
-        SetQuality(quality);
+        SetQuality(2);
     }
 
     public void SetQuality(int quality)
